@@ -1,0 +1,365 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GoldCandy : CandyObject
+{
+    const float MergeTime = 0.4f;
+
+    ItemKind itemKind;
+
+    public void ManualStart(Cell cell, ItemKind kind)
+    {
+        ManualStart(cell);
+        itemKind = kind;
+    }
+
+    public override ItemKind GetKind()
+    {
+        return itemKind;
+    }
+
+    public override ColorKind GetColor()
+    {
+        return ColorKind.Random;
+    }
+
+    public override bool CanSwap(CandyObject b, bool checkReady)
+    {
+        BaseColorCandy bc = b as BaseColorCandy;
+        if (bc != null)
+        {
+            The.gameLogic.SpawnCandyTemp(this, b);
+            bool canBurn = CanBurnLine(checkReady);
+            The.gameLogic.SpawnCandyTemp(this, b);
+            return canBurn;
+        }
+        return false;
+    }
+
+    protected override bool ActivateOnSwapPrivate(CandyObject b)
+    {
+        return false;
+    }
+
+    public override bool CanBurn()
+    {
+        foreach (var n in GameLogic.Neighbours4)
+        {
+            GoldCandy goldNeighbour = GetNeighbour(n.x, n.y) as GoldCandy;
+            if (goldNeighbour != null)
+            {
+                if (CanBurnWithKind(goldNeighbour.GetKind(), false))
+                    return true;
+            }
+        }
+        return false;
+    }
+
+    public override void CheckBurnPrivate(bool forced)
+    {
+        foreach (var n in GameLogic.Neighbours4)
+        {
+            GoldCandy goldNeighbour = GetNeighbour(n.x, n.y) as GoldCandy;
+            if (goldNeighbour != null)
+            {
+                CheckBurnPrivateWithKind(goldNeighbour.GetKind(), forced);
+            }
+        }
+    }
+
+    protected override IEnumerator BurnPrivate(bool scores, bool lineBurn, int comboId)
+    {
+        RewardHelper.Process(RewardType.GOLD, 1, string.Empty, string.Empty);
+        Kill(true, comboId);
+        yield break;
+    }
+
+    public bool FitColor(ItemKind itemKind)
+    {
+        return !killed && !needToKill && itemKind == GetKind();
+    }
+
+    public bool CanBurnLine(bool checkReady = true)
+    {
+        return GetBurnLineLength(checkReady) >= 3;
+    }
+
+    protected int GetBurnLineLength(bool checkReady = true)
+    {
+        int max = GetMaxLine(GetKind(), checkReady);
+        return 1 + max;
+    }
+
+    protected bool CanBurnWithKind(ItemKind itemKind, bool checkReady)
+    {
+        int maxL1 = GetMaxLineSegment(itemKind, 1, 0, checkReady);
+        int maxL2 = GetMaxLineSegment(itemKind, -1, 0, checkReady);
+        int maxL3 = GetMaxLineSegment(itemKind, 0, 1, checkReady);
+        int maxL4 = GetMaxLineSegment(itemKind, 0, -1, checkReady);
+
+        int l1 = maxL1 + maxL2 + 1;
+        int l2 = maxL3 + maxL4 + 1;
+
+        return l1 >= 3 || l2 >= 3;
+    }
+
+    protected void CheckBurnPrivateWithKind(ItemKind itemKind, bool forced)
+    {
+        if (!forced)
+        {
+            if (CanFallDown() || !Ready)
+              return;
+        }
+
+
+        int maxL1 = GetMaxLineSegment(itemKind, 1, 0, true);
+        int maxL2 = GetMaxLineSegment(itemKind, -1, 0, true);
+        int maxL3 = GetMaxLineSegment(itemKind, 0, 1, true);
+        int maxL4 = GetMaxLineSegment(itemKind, 0, -1, true);
+
+        int l1 = maxL1 + maxL2 + 1;
+        int l2 = maxL3 + maxL4 + 1;
+
+        if (l1 <= 2 && l2 <= 2)
+            return;
+
+        if (maxL1 < 0 || maxL3 < 0 || maxL2 < 0 || maxL4 < 0)
+        {
+            ScheduleCheckBurn();
+            return;
+        }
+
+        int estimation = GetBurnEstimation(itemKind);
+        int bestEst = estimation;
+
+        for (int i = 1; i <= 3; ++i)
+        {
+            foreach (var n in GameLogic.Neighbours4)
+            {
+                GoldCandy goldNeighbour = GetNeighbour(n.x * i, n.y * i) as GoldCandy;
+                if (goldNeighbour != null)
+                {
+                    int est = goldNeighbour.GetBurnEstimation(itemKind);
+                    if (est > bestEst)
+                    {
+                        goldNeighbour.ScheduleCheckBurn();
+                        bestEst = est;
+                    }
+                }
+            }
+        }
+
+        if (estimation < bestEst)
+        {
+            ScheduleCheckBurn();
+            return;
+        }
+
+        int comboId = The.gameLogic.GenerateComboId();
+
+        if (l1 >= 5)
+        {
+            if (l2 >= 3)
+            {
+                The.gameLogic.StartCoroutine(ActivateLine(0, 1, -maxL4, -1, false, comboId));
+                The.gameLogic.StartCoroutine(ActivateLine(0, 1, 1, maxL3, false, comboId));
+            }
+            The.gameLogic.StartCoroutine(ActivateLine(1, 0, -maxL2, maxL1, true, comboId));
+        }
+        else if (l2 >= 5)
+        {
+            if (l1 >= 3)
+            {
+                The.gameLogic.StartCoroutine(ActivateLine(1, 0, -maxL2, -1, false, comboId));
+                The.gameLogic.StartCoroutine(ActivateLine(1, 0, 1, maxL1, false, comboId));
+            }
+            The.gameLogic.StartCoroutine(ActivateLine(0, 1, -maxL4, maxL3, true, comboId));
+        }
+        else if (l1 >= 3 && l2 >= 3)
+        {
+            The.gameLogic.StartCoroutine(ActivateLine(0, 1, -maxL4, -1, false, comboId));
+            The.gameLogic.StartCoroutine(ActivateLine(0, 1, 1, maxL3, false, comboId));
+        }
+        else if (l1 >= 3)
+            The.gameLogic.StartCoroutine(ActivateLine(1, 0, -maxL2, maxL1, true, comboId));
+        else if (l2 >= 3)
+            The.gameLogic.StartCoroutine(ActivateLine(0, 1, -maxL4, maxL3, true, comboId));
+    }
+
+    protected int GetMaxLineSegment(ItemKind itemKind, int dx, int dy, bool checkReady)
+    {
+        int ret = 0;
+        int x = 0, y = 0;
+
+        while (true)
+        {
+            x += dx;
+            y += dy;
+
+            GoldCandy c = GetNeighbour(x, y) as GoldCandy;
+            if (c == null || !c.FitColor(itemKind))
+                break;
+            if (checkReady && !c.Ready)
+                return -10;
+
+            // checking cell walls
+            if (dy == 0)
+            {
+                if (dx < 0)
+                {
+                    if (c.Cell.wall)
+                        break;
+                }
+                if (dx > 0)
+                {
+                    var candyWall = GetNeighbour(x + -1 * dx, y);
+                    if (candyWall != null && candyWall.Cell.wall)
+                        break;
+                }
+            }
+            if (dx == 0)
+            {
+                if (dy < 0)
+                {
+                    if (c.Cell.wallHorizontal)
+                        break;
+                }
+                if (dy > 0)
+                {
+                    var candyWallHInvers = GetNeighbour(x, y + -1 * dy);
+                    if (candyWallHInvers != null && candyWallHInvers.Cell.wallHorizontal)
+                        break;
+                }
+            }
+
+            ret++;
+        }
+
+        return ret;
+    }
+
+    protected int GetMaxLine(ItemKind itemKind, bool checkReady)
+    {
+        int maxL1 = GetMaxLineSegment(itemKind, 1, 0, checkReady) + GetMaxLineSegment(itemKind, -1, 0, checkReady);
+        int maxL2 = GetMaxLineSegment(itemKind, 0, 1, checkReady) + GetMaxLineSegment(itemKind, 0, -1, checkReady);
+
+        return Mathf.Max(maxL1, maxL2);
+    }
+
+    protected int GetBurnEstimation(ItemKind itemKind)
+    {
+        if (!FitColor(itemKind))
+            return 0;
+
+        int maxL1 = GetMaxLineSegment(itemKind, 1, 0, true);
+        int maxL2 = GetMaxLineSegment(itemKind, -1, 0, true);
+        int maxL3 = GetMaxLineSegment(itemKind, 0, 1, true);
+        int maxL4 = GetMaxLineSegment(itemKind, 0, -1, true);
+
+        int l1 = maxL1 + maxL2 + 1;
+        int l2 = maxL3 + maxL4 + 1;
+
+        if (l1 >= 5 || l2 >= 5)
+            return 5;
+        else if (l1 >= 3 && l2 >= 3)
+            return 4;
+        else if (l1 >= 4 || l2 >= 4)
+            return 3;
+        else if (l1 >= 3 || l2 >= 3)
+            return 1;
+
+        return 0;
+    }
+
+    IEnumerator ActivateLine(int dx, int dy, int a, int b, bool kill, int comboId)
+    {
+        Lock();
+
+        int totalBurned = b - a + 1;
+
+        Cell flyTo = totalBurned >= 4 ? Cell : null;
+
+        List<CandyObject> candies = new List<CandyObject>();
+        for (int i = a; i <= b; ++i)
+        {
+            CandyObject n = GetNeighbour(dx * i, dy * i);
+            if (n != null && !n.IsLocked() && n is GoldCandy)
+                candies.Add(n);
+        }
+
+        PreKillCandy(comboId, true);
+
+        foreach (CandyObject n in candies)
+            n.PreKillCandy(comboId, true);
+
+        The.gameLogic.KillNeighbours();
+
+        if (flyTo != null)
+        {
+            foreach (CandyObject n in candies)
+                n.Lock();
+
+            Timer t = new Timer(MergeTime);
+
+            while(!t.IsEnded())
+            {
+                foreach (CandyObject n in candies)
+                {
+                    if (n != null && n.Cell != null && !n.survivesCombo)
+                    {
+                        n.transform.localPosition = Vector3.Lerp(n.Cell.localPosition, flyTo.localPosition, GetMergeT(t));
+                    }
+                }
+                yield return null;
+            }
+
+            foreach (CandyObject n in candies)
+            {
+                if (n != null)
+                    n.Unlock();
+            }
+
+        }
+
+        List<Cell> possibleCells = new List<Cell>();
+        possibleCells.Add(Cell);
+
+        for (int i = a; i <= b; ++i)
+        {
+            CandyObject n = GetNeighbour(dx * i, dy * i);
+            if (n != null)
+            {
+                possibleCells.Add(n.Cell);
+                if (!n.IsLocked() && !n.survivesCombo)
+                {
+                    n.BurnCoroutine(false, true, comboId);
+                }
+            }
+        }
+
+        if (totalBurned <= 3)
+        {
+            The.gameLogic.AddScore(ScoresSetup.normalCandyKill, gameObject, GetColor());
+        }
+        else if (totalBurned == 4)
+        {
+            The.gameLogic.AddScore(ScoresSetup.lineCandyActivate, gameObject, GetColor());
+        }
+        else if (totalBurned >= 5)
+        {
+            The.gameLogic.AddScore(ScoresSetup.universalCandyActivate, gameObject, GetColor());
+        }
+
+        if (!killed)
+            Unlock();
+
+        if (!killed && kill && !survivesCombo)
+            BurnCoroutine(false, true, comboId);
+    }
+
+    private static float GetMergeT(Timer t)
+    {
+        return (float)System.Math.Pow(t.GetCompletePercent(), 3);
+    }
+}

@@ -1,0 +1,9 @@
+public enum ColorKind
+{
+    Random,
+    Red,
+    Yellow,
+    Green,
+    Blue,
+    Purple
+}

@@ -1,0 +1,12 @@
+public class FantikCandy : ColorCandy
+{
+    public new void ManualStart(Cell cell, ColorKind color)
+    {
+        base.ManualStart(cell, color);
+    }
+
+    public override ItemKind GetKind()
+    {
+        return ItemKind.Fantik;
+    }
+}

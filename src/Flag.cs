@@ -1,0 +1,5 @@
+public enum Flag
+{
+    AUTHORIZE_BY_GOOGLE,
+    AUTH
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public static class GlobalSetup
+{
+    public static string deviceID = SystemInfo.deviceUniqueIdentifier;
+}

@@ -1,0 +1,7 @@
+public static class Integration
+{
+    public static void OnAuthorizationSuccessSaveReady()
+    {
+        OnlineSaves.ready = true;
+    }
+}

@@ -1,0 +1,19 @@
+public enum ItemKind
+{
+    Normal,
+    Line,
+    Fantik,
+    Mega,
+    Joker,
+    Dummy,
+    Harvest,
+    BonusTime,
+    BonusTurn,
+    BonusBooster,
+    Gold1,
+    Gold2,
+    Creme1,
+    Creme2,
+    Chocolate,
+    ChocolateGenerator
+}

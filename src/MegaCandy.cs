@@ -1,0 +1,7 @@
+public class MegaCandy : CandyObject
+{
+    public override ItemKind GetKind()
+    {
+        return ItemKind.Mega;
+    }
+}

@@ -1,0 +1,7 @@
+public static class ProgressLogic
+{
+    public static long GetLeaderboardScore()
+    {
+        return The.gameLogic.Score;
+    }
+}

@@ -1,0 +1,9 @@
+public class ShareObject
+{
+    public ShareActionTypes type;
+
+    public ShareObject(ShareActionTypes type)
+    {
+        this.type = type;
+    }
+}

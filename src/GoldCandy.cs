@@ -93,6 +93,9 @@ public class GoldCandy : CandyObject
 
     protected bool CanBurnWithKind(ItemKind itemKind, bool checkReady)
     {
+        if (!FitColor(itemKind))
+            return false;
+
         int maxL1 = GetMaxLineSegment(itemKind, 1, 0, checkReady);
         int maxL2 = GetMaxLineSegment(itemKind, -1, 0, checkReady);
         int maxL3 = GetMaxLineSegment(itemKind, 0, 1, checkReady);
@@ -112,6 +115,8 @@ public class GoldCandy : CandyObject
               return;
         }
 
+        if (!FitColor(itemKind))
+            return;
 
         int maxL1 = GetMaxLineSegment(itemKind, 1, 0, true);
         int maxL2 = GetMaxLineSegment(itemKind, -1, 0, true);
@@ -180,6 +185,7 @@ public class GoldCandy : CandyObject
         {
             The.gameLogic.StartCoroutine(ActivateLine(0, 1, -maxL4, -1, false, comboId));
             The.gameLogic.StartCoroutine(ActivateLine(0, 1, 1, maxL3, false, comboId));
+            The.gameLogic.StartCoroutine(ActivateLine(1, 0, -maxL2, maxL1, true, comboId));
         }
         else if (l1 >= 3)
             The.gameLogic.StartCoroutine(ActivateLine(1, 0, -maxL2, maxL1, true, comboId));

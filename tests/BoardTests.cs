@@ -125,6 +125,16 @@ public class BoardTests
         Assert.Equal(gold + 3, GlobalLogic.gold);
         Assert.Equal(ScoresSetup.normalCandyKill, logic.Score);
         Assert.Null(At(0, 1));
+
+        // a gold candy of another kind next to two in a row makes no line
+        Start("Main 1 10 0\nGold1:Random Gold1:Random Gold2:Random\nR Y B");
+        Assert.Equal(gold + 3, GlobalLogic.gold);
+        Assert.IsType<GoldCandy>(At(2, 0));
+
+        // an L of gold burns both of its lines
+        Start("Main 1 10 0\nGold1:Random R Y\nGold1:Random B P\nR Gold1:Random Gold1:Random\nGold1:Random Y B");
+        Assert.True(Swap(0, 2, 0, 3));
+        Assert.Equal(gold + 8, GlobalLogic.gold);
     }
 
     [Fact]

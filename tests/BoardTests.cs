@@ -47,7 +47,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void B1_ThreeInALineBurnRefillAndCostAMove()
+    public void ThreeInALineBurnRefillAndCostAMove()
     {
         var logic = Start("Main 1 10 0\nY B G P\nB G P Y\nR R Y R\nG P B G");
         var reds = new[] { At(0, 2), At(1, 2), At(3, 2) };
@@ -62,7 +62,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void B2_FourInALineLeaveALineCandy()
+    public void FourInALineLeaveALineCandy()
     {
         var logic = Start("Main 1 10 0\nY B G P\nB G R Y\nR R Y R\nG P B G");
         Assert.True(Swap(2, 1, 2, 2));
@@ -73,7 +73,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void B3_FiveLeaveAMegaCandyAndAnLLeavesAFantik()
+    public void FiveLeaveAMegaCandyAndAnLLeavesAFantik()
     {
         var logic = Start("Main 1 10 0\nY B G P Y\nB G R Y B\nR R Y R R\nG P B G P");
         Assert.True(Swap(2, 1, 2, 2));
@@ -87,7 +87,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void B4_SwapRulesWallsAndTheHint()
+    public void SwapRulesWallsAndTheHint()
     {
         var logic = Start("Main 1 5 0\nY B G P Y\nB G R Y B\nR R Y R G\nG P Y G P\nY Y| G Y B");
         var hint = logic.GetHint();
@@ -105,7 +105,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void B5_JokerCompletesTheLineBesideIt()
+    public void JokerCompletesTheLineBesideIt()
     {
         var logic = Start("Main 1 10 0\nY G Joker:Random\nR R Y\nG B P");
         var joker = At(2, 0);
@@ -116,7 +116,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void B6_ThreeGoldOfOneKindGiveGold()
+    public void ThreeGoldOfOneKindGiveGold()
     {
         var logic = Start("Main 1 10 0\nY G P B\nGold1:Random Gold1:Random Y Gold1:Random\nGold2:Random Gold1:Random B Gold1:Random");
         var gold = GlobalLogic.gold;
@@ -138,7 +138,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void B7_BonusCandiesAddTimeAndMoves()
+    public void BonusCandiesAddTimeAndMoves()
     {
         var logic = Start("Main 1 10 60\nY G R P Y B\nR BonusTime:Red:5 Y B BonusTurn:Blue:3 G");
         var time = logic.TimeLeft;
@@ -151,7 +151,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void B8_ColorlessBonusIsNotMovedAndGivesBoosters()
+    public void ColorlessBonusIsNotMovedAndGivesBoosters()
     {
         Start("Main 1 10 0\nY G\nBonusBooster:Random:2:Hammer R");
         var bonus = At(0, 1);
@@ -162,7 +162,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void B9_CremeDiesNextToABurnUnlessProtected()
+    public void CremeDiesNextToABurnUnlessProtected()
     {
         var logic = Start("Main 1 10 0\nY G R\nR R Y\nCreme1:Random Creme1:Random# Creme2:Random");
         var protectedCreme = At(1, 2);
@@ -181,7 +181,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void B10_HarvestFallsToTheCollector()
+    public void HarvestFallsToTheCollector()
     {
         var logic = Start("Main 1 10 0\nY Harvest:Red P\nR Y@ R\nG R B");
         var harvest = At(1, 0);
@@ -193,7 +193,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void B11_DummySwapsWithAnythingAndNeverBurns()
+    public void DummySwapsWithAnythingAndNeverBurns()
     {
         var logic = Start("Main 1 10 0\nY G R\nR R Dummy:Random\nG B Y");
         var dummy = At(2, 1);
@@ -205,7 +205,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void B12_ChocolateDiesNextToABurnItsGeneratorStays()
+    public void ChocolateDiesNextToABurnItsGeneratorStays()
     {
         var logic = Start("Main 1 10 0\nY G R\nR R Y\nChocolate:Random ChocolateGenerator:Random G");
         var generator = At(1, 2);
@@ -216,7 +216,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void B13_TimedLevelCountsDown()
+    public void TimedLevelCountsDown()
     {
         var logic = Start("Main 1 10 30\nY G\nR B");
         Frames(10);

@@ -22,7 +22,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void S1_GooglePlayGamesSignIn()
+    public void GooglePlayGamesSignIn()
     {
         LeaderboardAchievementService.signInFails = false;
         var store = SignIn<AndroidPlayStore>(new[] { Flag.AUTHORIZE_BY_GOOGLE, Flag.AUTH });
@@ -47,7 +47,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void S2_AdvertisingIdSignIn()
+    public void AdvertisingIdSignIn()
     {
         var store = SignIn<AndroidPlayStore>(new[] { Flag.AUTH });
         Assert.True(OnlineSaves.ready);
@@ -64,7 +64,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void S3_WinSharePublishesTheScore()
+    public void WinSharePublishesTheScore()
     {
         var logic = BoardTests.Start("Main 7 10 0\nY G\nR B");
         logic.Score = 1234;
@@ -85,7 +85,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void S4_LegacyStoreSignsInWithTheDeviceId()
+    public void LegacyStoreSignsInWithTheDeviceId()
     {
         var store = SignIn<AndroidPlayStoreLegacy>(new[] { Flag.AUTH });
         var request = Assert.IsType<DeviceAuthRequest>(Assert.Single(GameServer.requests));

@@ -127,18 +127,18 @@ public abstract class BaseColorCandy : CandyObject
         var candy = b as BaseColorCandy;
         if (candy != null)
         {
-            The.gameLogic.SpawnCandyTemp(this, b);
+            The.gameLogic.SwapCandyTemp(this, b);
             var canBurnLine = CanBurnLine(checkReady);
             var canBurnLineb = candy.CanBurnLine(checkReady);
-            The.gameLogic.SpawnCandyTemp(this, b);
+            The.gameLogic.SwapCandyTemp(this, b);
             return canBurnLine || canBurnLineb;
         }
         var harvestCandy = b as HarvestCandy;
         if (harvestCandy != null)
         {
-            The.gameLogic.SpawnCandyTemp(this, b);
+            The.gameLogic.SwapCandyTemp(this, b);
             var canBurnLine = CanBurnLine(checkReady);
-            The.gameLogic.SpawnCandyTemp(this, b);
+            The.gameLogic.SwapCandyTemp(this, b);
             return canBurnLine;
         }
         return false;
@@ -149,7 +149,7 @@ public abstract class BaseColorCandy : CandyObject
         var candy = b as BaseColorCandy;
         if (candy != null)
         {
-            The.gameLogic.SpawnCandyTemp(this, b);
+            The.gameLogic.SwapCandyTemp(this, b);
 
             var maxLine = GetBurnLineLength(true);
             var maxLineb = candy.GetBurnLineLength(true);
@@ -157,17 +157,17 @@ public abstract class BaseColorCandy : CandyObject
             var a = GetBurnAffectedCandies();
             var ab = candy.GetBurnAffectedCandies();
 
-            var score = CanBurnLine(true) ? GetSpawEstimation(maxLine, a) : 0;
-            var scoreb = candy.CanBurnLine(true) ? GetSpawEstimation(maxLineb, ab) : 0;
+            var score = CanBurnLine(true) ? GetSwapEstimation(maxLine, a) : 0;
+            var scoreb = candy.CanBurnLine(true) ? GetSwapEstimation(maxLineb, ab) : 0;
 
-            The.gameLogic.SpawnCandyTemp(this, b);
+            The.gameLogic.SwapCandyTemp(this, b);
             
             return Mathf.Max(score, scoreb);
         }
         return 0;
     }
 
-    private int GetSpawEstimation(int maxLine, List<CandyObject> a)
+    private int GetSwapEstimation(int maxLine, List<CandyObject> a)
     {
         var score = 0;
         if (maxLine < 3)

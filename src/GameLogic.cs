@@ -62,7 +62,7 @@ public class GameLogic : MonoBehaviour
     }
 
     /// <summary>Swaps the cells of two candies; a second call swaps them back.</summary>
-    public void SpawnCandyTemp(CandyObject a, CandyObject b)
+    public void SwapCandyTemp(CandyObject a, CandyObject b)
     {
         var cell = a.Cell;
         a.Cell = b.Cell;
@@ -88,7 +88,7 @@ public class GameLogic : MonoBehaviour
         {
             if (!a.CanSwap(b, true) && !b.CanSwap(a, true))
                 return false;
-            SpawnCandyTemp(a, b);
+            SwapCandyTemp(a, b);
             a.CheckBurn();
             b.CheckBurn();
         }

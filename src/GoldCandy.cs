@@ -29,9 +29,9 @@ public class GoldCandy : CandyObject
         BaseColorCandy bc = b as BaseColorCandy;
         if (bc != null)
         {
-            The.gameLogic.SpawnCandyTemp(this, b);
+            The.gameLogic.SwapCandyTemp(this, b);
             bool canBurn = CanBurnLine(checkReady);
-            The.gameLogic.SpawnCandyTemp(this, b);
+            The.gameLogic.SwapCandyTemp(this, b);
             return canBurn;
         }
         return false;

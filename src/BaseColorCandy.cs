@@ -154,11 +154,11 @@ public abstract class BaseColorCandy : CandyObject
             var maxLine = GetBurnLineLength(true);
             var maxLineb = candy.GetBurnLineLength(true);
 
-            var a = GetBurnAffectedCandies();
-            var ab = candy.GetBurnAffectedCandies();
+            var affected = GetBurnAffectedCandies();
+            var affectedb = candy.GetBurnAffectedCandies();
 
-            var score = CanBurnLine(true) ? GetSwapEstimation(maxLine, a) : 0;
-            var scoreb = candy.CanBurnLine(true) ? GetSwapEstimation(maxLineb, ab) : 0;
+            var score = CanBurnLine(true) ? GetSwapEstimation(maxLine, affected) : 0;
+            var scoreb = candy.CanBurnLine(true) ? GetSwapEstimation(maxLineb, affectedb) : 0;
 
             The.gameLogic.SwapCandyTemp(this, b);
             
@@ -167,7 +167,7 @@ public abstract class BaseColorCandy : CandyObject
         return 0;
     }
 
-    private int GetSwapEstimation(int maxLine, List<CandyObject> a)
+    private int GetSwapEstimation(int maxLine, List<CandyObject> affected)
     {
         var score = 0;
         if (maxLine < 3)
@@ -185,7 +185,7 @@ public abstract class BaseColorCandy : CandyObject
         }
 
         var used = new HashSet<Cell>();
-        foreach (var candyObject in a)
+        foreach (var candyObject in affected)
         {
             score += candyObject.Cell.GetEstimatedScore();
 
@@ -196,7 +196,7 @@ public abstract class BaseColorCandy : CandyObject
                 {
                     continue;
                 }
-                if (c.candy != null && a.Contains(c.candy))
+                if (c.candy != null && affected.Contains(c.candy))
                 {
                     continue;
                 }
@@ -266,7 +266,7 @@ public abstract class BaseColorCandy : CandyObject
         }
 
         var score = GetBurnEstimation(color);
-        var bestCandy = score;
+        var bestScore = score;
 
         for (var i = 1; i <= 3; i++)
         {
@@ -276,16 +276,16 @@ public abstract class BaseColorCandy : CandyObject
                 if (candy != null)
                 {
                     var score1 = candy.GetBurnEstimation(color);
-                    if (score1 > bestCandy)
+                    if (score1 > bestScore)
                     {
                         candy.ScheduleCheckBurn();
-                        bestCandy = score1;
+                        bestScore = score1;
                     }
                 }
             }
         }
         
-        if (score < bestCandy)
+        if (score < bestScore)
         {
             ScheduleCheckBurn();
             return;

@@ -96,15 +96,15 @@ public class GoldCandy : CandyObject
         if (!FitColor(itemKind))
             return false;
 
-        int maxL1 = GetMaxLineSegment(itemKind, 1, 0, checkReady);
-        int maxL2 = GetMaxLineSegment(itemKind, -1, 0, checkReady);
-        int maxL3 = GetMaxLineSegment(itemKind, 0, 1, checkReady);
-        int maxL4 = GetMaxLineSegment(itemKind, 0, -1, checkReady);
+        int xd1 = GetMaxLineSegment(itemKind, 1, 0, checkReady);
+        int xd2 = GetMaxLineSegment(itemKind, -1, 0, checkReady);
+        int yd1 = GetMaxLineSegment(itemKind, 0, 1, checkReady);
+        int yd2 = GetMaxLineSegment(itemKind, 0, -1, checkReady);
 
-        int l1 = maxL1 + maxL2 + 1;
-        int l2 = maxL3 + maxL4 + 1;
+        int x = xd1 + xd2 + 1;
+        int y = yd1 + yd2 + 1;
 
-        return l1 >= 3 || l2 >= 3;
+        return x >= 3 || y >= 3;
     }
 
     protected void CheckBurnPrivateWithKind(ItemKind itemKind, bool forced)
@@ -118,18 +118,18 @@ public class GoldCandy : CandyObject
         if (!FitColor(itemKind))
             return;
 
-        int maxL1 = GetMaxLineSegment(itemKind, 1, 0, true);
-        int maxL2 = GetMaxLineSegment(itemKind, -1, 0, true);
-        int maxL3 = GetMaxLineSegment(itemKind, 0, 1, true);
-        int maxL4 = GetMaxLineSegment(itemKind, 0, -1, true);
+        int xd1 = GetMaxLineSegment(itemKind, 1, 0, true);
+        int xd2 = GetMaxLineSegment(itemKind, -1, 0, true);
+        int yd1 = GetMaxLineSegment(itemKind, 0, 1, true);
+        int yd2 = GetMaxLineSegment(itemKind, 0, -1, true);
 
-        int l1 = maxL1 + maxL2 + 1;
-        int l2 = maxL3 + maxL4 + 1;
+        int x = xd1 + xd2 + 1;
+        int y = yd1 + yd2 + 1;
 
-        if (l1 <= 2 && l2 <= 2)
+        if (x <= 2 && y <= 2)
             return;
 
-        if (maxL1 < 0 || maxL3 < 0 || maxL2 < 0 || maxL4 < 0)
+        if (xd1 < 0 || yd1 < 0 || xd2 < 0 || yd2 < 0)
         {
             ScheduleCheckBurn();
             return;
@@ -163,34 +163,34 @@ public class GoldCandy : CandyObject
 
         int comboId = The.gameLogic.GenerateComboId();
 
-        if (l1 >= 5)
+        if (x >= 5)
         {
-            if (l2 >= 3)
+            if (y >= 3)
             {
-                The.gameLogic.StartCoroutine(ActivateLine(0, 1, -maxL4, -1, false, comboId));
-                The.gameLogic.StartCoroutine(ActivateLine(0, 1, 1, maxL3, false, comboId));
+                The.gameLogic.StartCoroutine(ActivateLine(0, 1, -yd2, -1, false, comboId));
+                The.gameLogic.StartCoroutine(ActivateLine(0, 1, 1, yd1, false, comboId));
             }
-            The.gameLogic.StartCoroutine(ActivateLine(1, 0, -maxL2, maxL1, true, comboId));
+            The.gameLogic.StartCoroutine(ActivateLine(1, 0, -xd2, xd1, true, comboId));
         }
-        else if (l2 >= 5)
+        else if (y >= 5)
         {
-            if (l1 >= 3)
+            if (x >= 3)
             {
-                The.gameLogic.StartCoroutine(ActivateLine(1, 0, -maxL2, -1, false, comboId));
-                The.gameLogic.StartCoroutine(ActivateLine(1, 0, 1, maxL1, false, comboId));
+                The.gameLogic.StartCoroutine(ActivateLine(1, 0, -xd2, -1, false, comboId));
+                The.gameLogic.StartCoroutine(ActivateLine(1, 0, 1, xd1, false, comboId));
             }
-            The.gameLogic.StartCoroutine(ActivateLine(0, 1, -maxL4, maxL3, true, comboId));
+            The.gameLogic.StartCoroutine(ActivateLine(0, 1, -yd2, yd1, true, comboId));
         }
-        else if (l1 >= 3 && l2 >= 3)
+        else if (x >= 3 && y >= 3)
         {
-            The.gameLogic.StartCoroutine(ActivateLine(0, 1, -maxL4, -1, false, comboId));
-            The.gameLogic.StartCoroutine(ActivateLine(0, 1, 1, maxL3, false, comboId));
-            The.gameLogic.StartCoroutine(ActivateLine(1, 0, -maxL2, maxL1, true, comboId));
+            The.gameLogic.StartCoroutine(ActivateLine(0, 1, -yd2, -1, false, comboId));
+            The.gameLogic.StartCoroutine(ActivateLine(0, 1, 1, yd1, false, comboId));
+            The.gameLogic.StartCoroutine(ActivateLine(1, 0, -xd2, xd1, true, comboId));
         }
-        else if (l1 >= 3)
-            The.gameLogic.StartCoroutine(ActivateLine(1, 0, -maxL2, maxL1, true, comboId));
-        else if (l2 >= 3)
-            The.gameLogic.StartCoroutine(ActivateLine(0, 1, -maxL4, maxL3, true, comboId));
+        else if (x >= 3)
+            The.gameLogic.StartCoroutine(ActivateLine(1, 0, -xd2, xd1, true, comboId));
+        else if (y >= 3)
+            The.gameLogic.StartCoroutine(ActivateLine(0, 1, -yd2, yd1, true, comboId));
     }
 
     protected int GetMaxLineSegment(ItemKind itemKind, int dx, int dy, bool checkReady)
@@ -219,8 +219,8 @@ public class GoldCandy : CandyObject
                 }
                 if (dx > 0)
                 {
-                    var candyWall = GetNeighbour(x + -1 * dx, y);
-                    if (candyWall != null && candyWall.Cell.wall)
+                    var candyPrev = GetNeighbour(x - dx, y);
+                    if (candyPrev != null && candyPrev.Cell.wall)
                         break;
                 }
             }
@@ -233,8 +233,8 @@ public class GoldCandy : CandyObject
                 }
                 if (dy > 0)
                 {
-                    var candyWallHInvers = GetNeighbour(x, y + -1 * dy);
-                    if (candyWallHInvers != null && candyWallHInvers.Cell.wallHorizontal)
+                    var candyPrev = GetNeighbour(x, y - dy);
+                    if (candyPrev != null && candyPrev.Cell.wallHorizontal)
                         break;
                 }
             }
@@ -247,10 +247,10 @@ public class GoldCandy : CandyObject
 
     protected int GetMaxLine(ItemKind itemKind, bool checkReady)
     {
-        int maxL1 = GetMaxLineSegment(itemKind, 1, 0, checkReady) + GetMaxLineSegment(itemKind, -1, 0, checkReady);
-        int maxL2 = GetMaxLineSegment(itemKind, 0, 1, checkReady) + GetMaxLineSegment(itemKind, 0, -1, checkReady);
+        int x = GetMaxLineSegment(itemKind, 1, 0, checkReady) + GetMaxLineSegment(itemKind, -1, 0, checkReady);
+        int y = GetMaxLineSegment(itemKind, 0, 1, checkReady) + GetMaxLineSegment(itemKind, 0, -1, checkReady);
 
-        return Mathf.Max(maxL1, maxL2);
+        return Mathf.Max(x, y);
     }
 
     protected int GetBurnEstimation(ItemKind itemKind)
@@ -258,21 +258,21 @@ public class GoldCandy : CandyObject
         if (!FitColor(itemKind))
             return 0;
 
-        int maxL1 = GetMaxLineSegment(itemKind, 1, 0, true);
-        int maxL2 = GetMaxLineSegment(itemKind, -1, 0, true);
-        int maxL3 = GetMaxLineSegment(itemKind, 0, 1, true);
-        int maxL4 = GetMaxLineSegment(itemKind, 0, -1, true);
+        int xd1 = GetMaxLineSegment(itemKind, 1, 0, true);
+        int xd2 = GetMaxLineSegment(itemKind, -1, 0, true);
+        int yd1 = GetMaxLineSegment(itemKind, 0, 1, true);
+        int yd2 = GetMaxLineSegment(itemKind, 0, -1, true);
 
-        int l1 = maxL1 + maxL2 + 1;
-        int l2 = maxL3 + maxL4 + 1;
+        int x = xd1 + xd2 + 1;
+        int y = yd1 + yd2 + 1;
 
-        if (l1 >= 5 || l2 >= 5)
+        if (x >= 5 || y >= 5)
             return 5;
-        else if (l1 >= 3 && l2 >= 3)
+        else if (x >= 3 && y >= 3)
             return 4;
-        else if (l1 >= 4 || l2 >= 4)
+        else if (x >= 4 || y >= 4)
             return 3;
-        else if (l1 >= 3 || l2 >= 3)
+        else if (x >= 3 || y >= 3)
             return 1;
 
         return 0;

@@ -9,9 +9,9 @@ abstract class AbstractCremeCandy : CandyObject
 
     protected AbstractCremeCandy() { }
 
-    public void ManualStart(Cell cell, ItemKind kind1)
+    public void ManualStart(Cell cell, ItemKind kind)
     {
-        kind = kind1;
+        this.kind = kind;
         ++The.gameLogic.TotalNoOfCreme;
         ManualStart(cell);
     }

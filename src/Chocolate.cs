@@ -2,9 +2,9 @@ public class Chocolate : CandyObject
 {
     private ItemKind kind;
 
-    public void ManualStart(Cell cell, ItemKind kind1)
+    public void ManualStart(Cell cell, ItemKind kind)
     {
-        kind = kind1;
+        this.kind = kind;
         ManualStart(cell);
     }
 

@@ -4,10 +4,10 @@ class Creme2Candy : AbstractCremeCandy
 {
     ItemKind transformToKind;
 
-    public void ManualStart(Cell cell, ItemKind kind1, ItemKind transformToKind1)
+    public void ManualStart(Cell cell, ItemKind kind, ItemKind transformToKind)
     {
-        transformToKind = transformToKind1;
-        ManualStart(cell, kind1);
+        this.transformToKind = transformToKind;
+        ManualStart(cell, kind);
     }
 
     protected override void OnKill(int? comboId = null)

@@ -2,9 +2,9 @@ public class LineCandy : ColorCandy
 {
     public LineCandyOrientation orientation;
 
-    public void ManualStart(Cell cell, ColorKind color, LineCandyOrientation orientation1)
+    public void ManualStart(Cell cell, ColorKind color, LineCandyOrientation orientation)
     {
-        orientation = orientation1;
+        this.orientation = orientation;
         ManualStart(cell, color);
     }
 

@@ -38,8 +38,7 @@ public abstract class ColorCandy : BaseColorCandy
 
     protected override int GetBurnLineLength(bool checkReady = true)
     {
-        int max = GetMaxLine(Color, checkReady);
-        return 1 + max;
+        return 1 + GetMaxLine(Color, checkReady);
     }
 
     protected override List<CandyObject> GetBurnAffectedCandies()

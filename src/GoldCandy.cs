@@ -26,8 +26,7 @@ public class GoldCandy : CandyObject
 
     public override bool CanSwap(CandyObject b, bool checkReady)
     {
-        BaseColorCandy bc = b as BaseColorCandy;
-        if (bc != null)
+        if (b is BaseColorCandy)
         {
             The.gameLogic.SwapCandyTemp(this, b);
             bool canBurn = CanBurnLine(checkReady);
@@ -87,8 +86,7 @@ public class GoldCandy : CandyObject
 
     protected int GetBurnLineLength(bool checkReady = true)
     {
-        int max = GetMaxLine(GetKind(), checkReady);
-        return 1 + max;
+        return 1 + GetMaxLine(GetKind(), checkReady);
     }
 
     protected bool CanBurnWithKind(ItemKind itemKind, bool checkReady)

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class DummyCandy : CandyObject
 {
-    public void ManualStart(Cell cell)
+    public new void ManualStart(Cell cell)
     {
         base.ManualStart(cell);
     }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class JokerCandy : BaseColorCandy
 {
-    public void ManualStart(Cell cell)
+    public new void ManualStart(Cell cell)
     {
         base.ManualStart(cell);
     }
